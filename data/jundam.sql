@@ -1,0 +1,1 @@
+create table jundam (jsubj text, jyear text, jban text);

@@ -1,0 +1,17 @@
+create table 국 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 수 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 사 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 과 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 도 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 체 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 음 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 미 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 영 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 실 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 창 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 바 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 슬 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 즐 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 통 (sno integer, sno2 integer primary key, sgno text, aweekt text, ayoung text, sdan text, ssub text, scs text, sct text, sgs text, sp_i integer, sjg text default '');
+create table 행 (sno integer, nae text, sub text, subj text, sp_t text, sgno text, aweekt text);
+create table tongnae (seno integer primary key, sgno text, subj text, mmdd text, yuil text, gyosi text);
