@@ -692,7 +692,6 @@ namespace set_jucha_aweekt_jindo {
                itemx.Add(dr[1].ToString());
          }
          dr.Close();
-         itemx.Sort();
          int no = 1;
          for (int i = 0; i < itemx.Count; i++) {
             new OleDbCommand("update " + subj + " set sno = " + no + " where sno2 = " + itemx[i], Connsj).ExecuteNonQuery();

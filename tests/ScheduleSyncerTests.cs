@@ -159,6 +159,8 @@ namespace set_jucha_aweekt_jindo {
          new ScheduleSyncer().set_jucha_jindo_new();
 
          Assert.Equal(new[] { "1|101", "2|103", "3|105", "4|102" }, rows("sj1", "select sno2, sgno from 국 order by sno2"));
+         //sno 는 sgno 순서로 다시 매긴다
+         Assert.Equal(new[] { "1|1", "2|4", "3|2", "4|3" }, rows("sj1", "select sno, sno2 from 국 order by sno"));
          Assert.Equal(new[] { "105|d105|월|5" }, rows("sj1", "select sgno, mmdd, yuil, gyosi from tongnae"));
          Assert.Equal(new[] { "104" }, rows("sj1", "select sgno from 수"));
          Assert.Equal(new[] { "101|", "102|", "103|g", "104|", "105|j" }, rows("year_table", "select anow, sjg from year_table order by ano"));
