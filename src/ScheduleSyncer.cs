@@ -230,24 +230,24 @@ namespace set_jucha_aweekt_jindo {
          }
 
 			if (bo_tong & apply_tongg) {
-				string[] tpsubjlist = new string[] {"바", "슬", "즐"};
-				string[] tmpsubjlist = new string[] {"바", "슬", "즐", "통"};
-				dravalio.schoolmaster.apply_changche_jindo_fill.TonghapSubjectFiller obj_ax = new dravalio.schoolmaster.apply_changche_jindo_fill.TonghapSubjectFiller();
-				obj_ax.set_tonghapsubj_yeartime_jindo(Conn, Conn1, Conn2, 0, true, tpsubjlist, tmpsubjlist);
+				string[] tonghapsubjlist = new string[] {"바", "슬", "즐"};
+				string[] tongsubjlist = new string[] {"바", "슬", "즐", "통"};
+				dravalio.schoolmaster.apply_changche_jindo_fill.TonghapSubjectFiller filler = new dravalio.schoolmaster.apply_changche_jindo_fill.TonghapSubjectFiller();
+				filler.set_tonghapsubj_yeartime_jindo(Conn, Conn1, Conn2, 0, true, tonghapsubjlist, tongsubjlist);
 			}
 		}
 
       private void set_jindo_sisu_other(OleDbConnection Conn, string st2, string hakgi, string selected_subj, OleDbConnection Conn1) {
-         string save_haja1 = "";
+         string hakgi_condi = "";
          if (hakgi == "1")
-            save_haja1 = "ano < " + st2;
+            hakgi_condi = "ano < " + st2;
          else
-            save_haja1 = "ano >= " + st2;
+            hakgi_condi = "ano >= " + st2;
 
          string sql = "";
          sql = "Select count(ano) From year_table Where " +
            "(asubj = '" + selected_subj + "') " +
-         " and (" + save_haja1 + ") " +
+         " and (" + hakgi_condi + ") " +
            "and (ailsu in('1', '5'))";
          int count = Convert.ToInt32(new OleDbCommand(sql, Conn).ExecuteScalar());
 
@@ -272,15 +272,15 @@ namespace set_jucha_aweekt_jindo {
       }
 
       private void set_jindo_sisu_guk(OleDbConnection Conn, string st2, string hakgi, string selected_subj, OleDbConnection Conn1) {
-         string save_haja1 = "";
+         string hakgi_condi = "";
          if (hakgi == "1")
-            save_haja1 = "ano < " + st2;
+            hakgi_condi = "ano < " + st2;
          else
-            save_haja1 = "ano >= " + st2;
+            hakgi_condi = "ano >= " + st2;
 
          int count = Convert.ToInt32(new OleDbCommand("Select count(ano) From year_table Where " +
             " (asubj in('국', '듣', '읽', '쓰')) " +
-            " and (" + save_haja1 + ") " +
+            " and (" + hakgi_condi + ") " +
             " and (ailsu in('1', '5'))", Conn).ExecuteScalar());
 
          int count1 = Convert.ToInt32(new OleDbCommand("Select count(sno) From " + selected_subj, Conn1).ExecuteScalar());
@@ -298,15 +298,15 @@ namespace set_jucha_aweekt_jindo {
       }
 
       private void set_jindo_sisu_tong(OleDbConnection Conn, string st2, string hakgi, string selected_subj, OleDbConnection Conn1) {
-         string save_haja1 = "";
+         string hakgi_condi = "";
          if (hakgi == "1")
-            save_haja1 = "ano < " + st2;
+            hakgi_condi = "ano < " + st2;
          else
-            save_haja1 = "ano >= " + st2;
+            hakgi_condi = "ano >= " + st2;
 
          int count = Convert.ToInt32(new OleDbCommand("Select count(ano) From year_table Where " +
             " (asubj = '" + selected_subj + "')" +
-            " and (" + save_haja1 + ") " +
+            " and (" + hakgi_condi + ") " +
             " and (ailsu in('1', '5'))", Conn).ExecuteScalar());
 
          int count1 = Convert.ToInt32(new OleDbCommand("Select count(sno) From " + selected_subj, Conn1).ExecuteScalar());
@@ -439,17 +439,17 @@ namespace set_jucha_aweekt_jindo {
          string condi_subj = item[0][0].ToString() + "-" + item[1] + item[2];
          string clm = item[1] + item[0][0].ToString() + "_" + item[2];
 
-         string save_haja1 = "";
+         string hakgi_condi = "";
          if (hakgi == "1")
-            save_haja1 = "ano < " + st2;
+            hakgi_condi = "ano < " + st2;
          else
-            save_haja1 = "ano >= " + st2;
+            hakgi_condi = "ano >= " + st2;
 
          List<string> anow = new List<string>();
          List<string> aweekt = new List<string>();
          string sql = "Select anow, aweekt From year_table Where " +
             "(asubj like '%" + condi_subj + "%') " +
-            "and (" + save_haja1 + ") " +
+            "and (" + hakgi_condi + ") " +
             "and (ailsu in('1', '5', '4')) ";
          OleDbCommand cmd2 = new OleDbCommand(sql + "order by ano", Conny);
          OleDbDataReader dr = cmd2.ExecuteReader();
@@ -525,19 +525,19 @@ namespace set_jucha_aweekt_jindo {
 
          //재정렬
          int num = 8000;
-         SortedDictionary<string, string> sss = new SortedDictionary<string, string>();
+         SortedDictionary<string, string> sgno_sno2 = new SortedDictionary<string, string>();
          cmd2 = new OleDbCommand("Select sgno, sno2 From " + clm + " order by sno", Conn1);
          dr = cmd2.ExecuteReader();
          while (dr.Read()) {
             string a = conv_4sgno(dr[0].ToString(), ref num);
-            if (!sss.ContainsKey(a))
-               sss.Add(a, dr[1].ToString());
+            if (!sgno_sno2.ContainsKey(a))
+               sgno_sno2.Add(a, dr[1].ToString());
          }
          dr.Close();
 
          num = 1;
-         foreach (KeyValuePair<string, string> S in sss) {
-            new OleDbCommand("update " + clm + " set sno = " + num + " where sno2 = " + S.Value, Conn1).ExecuteNonQuery();
+         foreach (KeyValuePair<string, string> pair in sgno_sno2) {
+            new OleDbCommand("update " + clm + " set sno = " + num + " where sno2 = " + pair.Value, Conn1).ExecuteNonQuery();
             num++;
          }
       }
@@ -568,11 +568,11 @@ namespace set_jucha_aweekt_jindo {
       }
 
       public void set_jucha_jindo_new() {
-         string yrdbname2 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=year_table.mdb";
+         string yrdbname = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=year_table.mdb";
          string sjdbname = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj1.mdb";
          string sjdbname2 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj2.mdb";
 
-         OleDbConnection Conny = new OleDbConnection(yrdbname2);
+         OleDbConnection Conny = new OleDbConnection(yrdbname);
          Conny.Open();
          OleDbConnection Conn1 = new OleDbConnection(sjdbname);
          Conn1.Open();
@@ -684,17 +684,17 @@ namespace set_jucha_aweekt_jindo {
       }
 
       private void sj_arrange_sno_by_sgno2(string subj, OleDbConnection Connsj) {
-         List<string> itemx = new List<string>();
+         List<string> sno2list = new List<string>();
          OleDbCommand cmd = new OleDbCommand("Select sgno, sno2 From " + subj + " order by sgno", Connsj);
          OleDbDataReader dr = cmd.ExecuteReader();
          while (dr.Read()) {
             if (dr[0].ToString() != "")
-               itemx.Add(dr[1].ToString());
+               sno2list.Add(dr[1].ToString());
          }
          dr.Close();
          int no = 1;
-         for (int i = 0; i < itemx.Count; i++) {
-            new OleDbCommand("update " + subj + " set sno = " + no + " where sno2 = " + itemx[i], Connsj).ExecuteNonQuery();
+         for (int i = 0; i < sno2list.Count; i++) {
+            new OleDbCommand("update " + subj + " set sno = " + no + " where sno2 = " + sno2list[i], Connsj).ExecuteNonQuery();
             no++;
          }
       }
@@ -743,11 +743,11 @@ namespace set_jucha_aweekt_jindo {
             if (sgno != "") {
                int cnt = new OleDbCommand("update year_table set sjg ='j' where anow = '" + sgno + "' and asubj = '" + subj + "' and ailsu in ('1', '5') and sjg <> 'j' and sjg <> 'g'", Conny).ExecuteNonQuery();
                if (cnt == 0) {
-                  string xxx = search_another_yeartable_time(subj, sgno, Conny);
-                  if (xxx == "") {
-                     xxx = search_another_bin_yeartable_time(subj, sgno, Conny);
+                  string found = search_another_yeartable_time(subj, sgno, Conny);
+                  if (found == "") {
+                     found = search_another_bin_yeartable_time(subj, sgno, Conny);
                   }
-                  string[] item = xxx.Split('_');
+                  string[] item = found.Split('_');
 						if (item.Length >= 5) {
 							new OleDbCommand("update year_table set sjg = 'j' where anow = '" + item[0] + "'", Conny).ExecuteNonQuery();
 							new OleDbCommand("update tongnae set sgno = " + item[0] + ", mmdd = '" + item[1] + "', yuil = '" + item[2] + "', gyosi = '" + item[3] + "' where seno = " + seno, Connsj).ExecuteNonQuery();
@@ -798,14 +798,14 @@ namespace set_jucha_aweekt_jindo {
             return found1 + "_" + dt1;
          else {
 				try {
-					int fnte1 = 0;
-					int.TryParse(found1, out fnte1);
-					int fnte2 = 0;
-					int.TryParse(found2, out fnte2);
-					int srcnum = 0;
-					int.TryParse(sgno, out srcnum);
-					int part1 = fnte1 - srcnum;
-					int part2 = srcnum - fnte2;
+					int found1_no = 0;
+					int.TryParse(found1, out found1_no);
+					int found2_no = 0;
+					int.TryParse(found2, out found2_no);
+					int sgno_no = 0;
+					int.TryParse(sgno, out sgno_no);
+					int part1 = found1_no - sgno_no;
+					int part2 = sgno_no - found2_no;
 					if (part1 > part2)
 						return found2 + "_" + dt2;
 					else
@@ -852,14 +852,14 @@ namespace set_jucha_aweekt_jindo {
             return found1 + "_" + dt1;
          else {
 				try {
-					int fnte1 = 0;
-					int.TryParse(found1, out fnte1);
-					int fnte2 = 0;
-					int.TryParse(found2, out fnte2);
-					int srcnum = 0;
-					int.TryParse(sgno, out srcnum);
-					int part1 = fnte1 - srcnum;
-					int part2 = srcnum - fnte2;
+					int found1_no = 0;
+					int.TryParse(found1, out found1_no);
+					int found2_no = 0;
+					int.TryParse(found2, out found2_no);
+					int sgno_no = 0;
+					int.TryParse(sgno, out sgno_no);
+					int part1 = found1_no - sgno_no;
+					int part2 = sgno_no - found2_no;
 					if (part1 > part2)
 						return found2 + "_" + dt2;
 					else
@@ -873,13 +873,13 @@ namespace set_jucha_aweekt_jindo {
 
       public void make_hangsa_sj() {
          string smdbname = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sm_md.mdb";
-         string yrdbname2 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=year_table.mdb";
+         string yrdbname = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=year_table.mdb";
          string sjdbname = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj1.mdb";
          string sjdbname2 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj2.mdb";
 
          OleDbConnection Conn_smmd = new OleDbConnection(smdbname);
          Conn_smmd.Open();
-         OleDbConnection Conny = new OleDbConnection(yrdbname2);
+         OleDbConnection Conny = new OleDbConnection(yrdbname);
          Conny.Open();
          OleDbConnection Conn1 = new OleDbConnection(sjdbname);
          Conn1.Open();
@@ -917,9 +917,9 @@ namespace set_jucha_aweekt_jindo {
 				}
 				dr.Close();
 
-				string xxx = year_sql();
+				string year_condi = year_sql();
 				new OleDbCommand("delete from 행", Conn_sj1).ExecuteNonQuery();
-            cmd_smmd = new OleDbCommand("Select ahsubjcon, ahname, ahsubj, sp_t, ahmd, ahchasi From hangsasubj where mdno < " + baseno + xxx + " order by ano ", Conn_smmd);
+            cmd_smmd = new OleDbCommand("Select ahsubjcon, ahname, ahsubj, sp_t, ahmd, ahchasi From hangsasubj where mdno < " + baseno + year_condi + " order by ano ", Conn_smmd);
 				dr = cmd_smmd.ExecuteReader();
 				int i = 1;
 				while (dr.Read()) {
@@ -941,7 +941,7 @@ namespace set_jucha_aweekt_jindo {
 
 
 				new OleDbCommand("delete from 행", Conn_sj2).ExecuteNonQuery();
-            cmd_smmd = new OleDbCommand("Select ahsubjcon, ahname, ahsubj, sp_t, ahmd, ahchasi From hangsasubj where mdno >= " + baseno + xxx + " order by ano ", Conn_smmd);
+            cmd_smmd = new OleDbCommand("Select ahsubjcon, ahname, ahsubj, sp_t, ahmd, ahchasi From hangsasubj where mdno >= " + baseno + year_condi + " order by ano ", Conn_smmd);
 				dr = cmd_smmd.ExecuteReader();
 				i = 1;
 				while (dr.Read()) {
@@ -1073,54 +1073,54 @@ namespace set_jucha_aweekt_jindo {
       private string year_sql() {
          if (ayear == "") ayear = inicls.IniControl.getIni(".\\usd.ini", "login", "ayear");
          string xxx = ayear;
-         string yyy = "1";
+         string condi = "1";
          switch (xxx) {
             case "1":
-               yyy = " and y1 = '1'";
+               condi = " and y1 = '1'";
                break;
             case "2":
-               yyy = " and y2 = '1'";
+               condi = " and y2 = '1'";
                break;
             case "3":
-               yyy = " and y3 = '1'";
+               condi = " and y3 = '1'";
                break;
             case "4":
-               yyy = " and y4 = '1'";
+               condi = " and y4 = '1'";
                break;
             case "5":
-               yyy = " and y5 = '1'";
+               condi = " and y5 = '1'";
                break;
             case "6":
-               yyy = " and y6 = '1'";
+               condi = " and y6 = '1'";
                break;
          }
-         return yyy;
+         return condi;
       }
 
       private string year_sql(string syear) {
          string xxx = syear;
-         string yyy = "1";
+         string condi = "1";
          switch (xxx) {
             case "1":
-               yyy = " and y1 = '1'";
+               condi = " and y1 = '1'";
                break;
             case "2":
-               yyy = " and y2 = '1'";
+               condi = " and y2 = '1'";
                break;
             case "3":
-               yyy = " and y3 = '1'";
+               condi = " and y3 = '1'";
                break;
             case "4":
-               yyy = " and y4 = '1'";
+               condi = " and y4 = '1'";
                break;
             case "5":
-               yyy = " and y5 = '1'";
+               condi = " and y5 = '1'";
                break;
             case "6":
-               yyy = " and y6 = '1'";
+               condi = " and y6 = '1'";
                break;
          }
-         return yyy;
+         return condi;
       }
       private string ayear = "";
 

@@ -4,7 +4,7 @@ using System.Data.OleDb;
 namespace dravalio.schoolmaster.apply_changche_jindo_fill {
    public class TonghapSubjectFiller {
       //통합교과(바, 슬, 즐, 통) 차시 채우기, hakgi 0은 1, 2학기 모두
-      public void set_tonghapsubj_yeartime_jindo(OleDbConnection Conny, OleDbConnection Conn1, OleDbConnection Conn2, int hakgi, bool apply_tong, string[] subjlist, string[] tongsubjlist) {
+      public void set_tonghapsubj_yeartime_jindo(OleDbConnection Conny, OleDbConnection Conn1, OleDbConnection Conn2, int hakgi, bool apply_tong, string[] tonghapsubjlist, string[] tongsubjlist) {
          OleDbCommand cmd = new OleDbCommand("Select st2 From time_table Where u1 = '2' ", Conny);
          OleDbDataReader dr = cmd.ExecuteReader();
          dr.Read();
@@ -16,17 +16,17 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill {
                continue;
 
             OleDbConnection Connsj = Conn1;
-            string save_haja1 = "ano < " + st2;
+            string hakgi_condi = "ano < " + st2;
             if (h == 2) {
                Connsj = Conn2;
-               save_haja1 = "ano >= " + st2;
+               hakgi_condi = "ano >= " + st2;
             }
 
             int count2 = Convert.ToInt32(new OleDbCommand("Select count(sno) From 통", Connsj).ExecuteScalar());
-            foreach (string subj in subjlist) {
+            foreach (string subj in tonghapsubjlist) {
                int count = Convert.ToInt32(new OleDbCommand("Select count(ano) From year_table Where " +
                   " (asubj = '" + subj + "')" +
-                  " and (" + save_haja1 + ") " +
+                  " and (" + hakgi_condi + ") " +
                   " and (ailsu in('1', '5'))", Conny).ExecuteScalar());
                int count1 = Convert.ToInt32(new OleDbCommand("Select count(sno) From " + subj, Connsj).ExecuteScalar());
 
@@ -41,7 +41,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill {
 
             int count3 = Convert.ToInt32(new OleDbCommand("Select count(ano) From year_table Where " +
                " (asubj in ('" + string.Join("', '", tongsubjlist) + "'))" +
-               " and (" + save_haja1 + ") " +
+               " and (" + hakgi_condi + ") " +
                " and (ailsu in('1', '5'))", Conny).ExecuteScalar());
             for (int startsno = count2 + 1; startsno <= count3; startsno++) {
                new OleDbCommand("insert into 통 (sno, sdan, ssub, scs, sct) values(" + startsno + ", '학기말 총정리', '한 학기 동안 배운 내용 총정리하기', '1', '1')", Connsj).ExecuteNonQuery();
