@@ -210,7 +210,7 @@ namespace set_jucha_aweekt_jindo {
       }
 
 		//차시번호 입력하기
-		private void set_jindo_sisu(OleDbConnection Conn, string st2, string selected_subj, OleDbConnection Conn1, OleDbConnection Conn2, bool apply_tongg) {
+		private void set_jindo_sisu(OleDbConnection Conn, string st2, string selected_subj, OleDbConnection Conn1, OleDbConnection Conn2, bool apply_tong) {
          bool bo_tong = false;
          string[] subjList = selected_subj.Split(',');
          foreach (string subj in subjList) {
@@ -229,7 +229,7 @@ namespace set_jucha_aweekt_jindo {
 			   }
          }
 
-			if (bo_tong & apply_tongg) {
+			if (bo_tong & apply_tong) {
 				string[] tonghapsubjlist = new string[] {"바", "슬", "즐"};
 				string[] tongsubjlist = new string[] {"바", "슬", "즐", "통"};
 				dravalio.schoolmaster.apply_changche_jindo_fill.TonghapSubjectFiller filler = new dravalio.schoolmaster.apply_changche_jindo_fill.TonghapSubjectFiller();
@@ -368,7 +368,7 @@ namespace set_jucha_aweekt_jindo {
          Conny.Close();
       }
 
-      public void set_jindo_sisu_jd(string st2, OleDbConnection Connj1, OleDbConnection Connj2) {
+      public void set_jindo_sisu_jd(string st2, OleDbConnection Conn1, OleDbConnection Conn2) {
          List<string> subjlist = new List<string>(20);
 
          OleDbConnection Connj = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=jundam.mdb");
@@ -385,8 +385,8 @@ namespace set_jucha_aweekt_jindo {
          Conny.Open();
 
          foreach (string item in subjlist) {
-            set_jindo_sisu_jd(Conny, st2, "1", item, Connj1);
-            set_jindo_sisu_jd(Conny, st2, "2", item, Connj2);
+            set_jindo_sisu_jd(Conny, st2, "1", item, Conn1);
+            set_jindo_sisu_jd(Conny, st2, "2", item, Conn2);
          }
 
          Conny.Close();
@@ -397,14 +397,14 @@ namespace set_jucha_aweekt_jindo {
          if (hakgi == "2")
             sjdbname = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj2.mdb";
 
-         OleDbConnection Connj = new OleDbConnection(sjdbname);
-         Connj.Open();
+         OleDbConnection Connsj = new OleDbConnection(sjdbname);
+         Connsj.Open();
          OleDbConnection Conny = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=year_table.mdb");
          Conny.Open();
 
-         set_jindo_sisu_jd(Conny, st2, hakgi, Connj);
+         set_jindo_sisu_jd(Conny, st2, hakgi, Connsj);
 
-         Connj.Close();
+         Connsj.Close();
          Conny.Close();
       }
 
