@@ -244,8 +244,7 @@ namespace set_jucha_aweekt_jindo {
          else
             hakgi_condi = "ano >= " + st2;
 
-         string sql = "";
-         sql = "Select count(ano) From year_table Where " +
+         string sql = "Select count(ano) From year_table Where " +
            "(asubj = '" + selected_subj + "') " +
          " and (" + hakgi_condi + ") " +
            "and (ailsu in('1', '5'))";
@@ -964,56 +963,55 @@ namespace set_jucha_aweekt_jindo {
       }
 
       public string[] convert_goju_subj_name(string[] aa, string syear) {
-         string[] cc = aa;
          switch (syear) {
             case "5":
             case "6":
-               for (int i = 0; i < cc.Length; i++) {
-                  switch (cc[i]) {
+               for (int i = 0; i < aa.Length; i++) {
+                  switch (aa[i]) {
                      case "안":
-                        cc[i] = "자";
+                        aa[i] = "자";
                         break;
                   }
                }
                break;
             case "3":
             case "4":
-               for (int i = 0; i < cc.Length; i++) {
-                  switch (cc[i]) {
+               for (int i = 0; i < aa.Length; i++) {
+                  switch (aa[i]) {
                      case "실":
-                        cc[i] = "과";
+                        aa[i] = "과";
                         break;
                      case "안":
-                        cc[i] = "자";
+                        aa[i] = "자";
                         break;
                   }
                }
                break;
             case "1":
             case "2":
-               for (int i = 0; i < cc.Length; i++) {
-                  switch (cc[i]) {
+               for (int i = 0; i < aa.Length; i++) {
+                  switch (aa[i]) {
                      case "실":
                      case "과":
-                        cc[i] = "슬";
+                        aa[i] = "슬";
                         break;
                      case "영":
-                        cc[i] = "자";
+                        aa[i] = "자";
                         break;
                      case "체":
                      case "음":
                      case "미":
-                        cc[i] = "즐";
+                        aa[i] = "즐";
                         break;
                      case "도":
                      case "사":
-                        cc[i] = "바";
+                        aa[i] = "바";
                         break;
                   }
                }
                break;
          }
-         return cc;
+         return aa;
       }
 
       public string[] convert_goju_subj_name(string[] aa) {
@@ -1072,9 +1070,8 @@ namespace set_jucha_aweekt_jindo {
 
       private string year_sql() {
          if (ayear == "") ayear = inicls.IniControl.getIni(".\\usd.ini", "login", "ayear");
-         string xxx = ayear;
          string condi = "1";
-         switch (xxx) {
+         switch (ayear) {
             case "1":
                condi = " and y1 = '1'";
                break;
@@ -1098,9 +1095,8 @@ namespace set_jucha_aweekt_jindo {
       }
 
       private string year_sql(string syear) {
-         string xxx = syear;
          string condi = "1";
-         switch (xxx) {
+         switch (syear) {
             case "1":
                condi = " and y1 = '1'";
                break;
